@@ -1,0 +1,6 @@
+<%@ Page Language="C#" %>
+<html>
+<body>
+    <p>The tests' site.</p>
+</body>
+</html>
