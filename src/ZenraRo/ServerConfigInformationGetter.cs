@@ -110,7 +110,7 @@ namespace ZenraRo
             {
                 alert = "ASPNET_Trace=enabled";
             }
-            else if (HttpContext.Current.Trace.IsEnabled)
+            else if (!trace.Enabled && HttpContext.Current.Trace.IsEnabled)
             {
                 alert = "ASPNET_Trace=enabled";
             }
