@@ -30,12 +30,18 @@ namespace ZenraRo
 
         /// <summary>
         /// Returns the encoded answer to the ZenraRo-Queries header, or null when the
-        /// ZenraRo-Password header is missing or wrong or no query is asked
+        /// ZenraRo-Password header is missing or wrong, Data1 is missing or no query is asked
         /// </summary>
         public string GetInformation(NameValueCollection headers)
         {
             string password = headers["ZenraRo-Password"];
-            if (password == null || !password.Equals(encoderDecoder.ConvertToMD5Hash(sensorConfiguration.GetData1()), StringComparison.OrdinalIgnoreCase))
+            if (password == null)
+            {
+                return null;
+            }
+
+            string data1 = sensorConfiguration.GetData1();
+            if (data1 == null || !password.Equals(encoderDecoder.ConvertToMD5Hash(data1), StringComparison.OrdinalIgnoreCase))
             {
                 return null;
             }

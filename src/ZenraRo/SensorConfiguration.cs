@@ -67,9 +67,8 @@ namespace ZenraRo
         /// </summary>
         public string GetData1()
         {
-            // Throws a NullReferenceException when the Data1 key is absent, unlike
-            // IsLoggingEnabled, which falls back to false.
-            return dllConfig.AppSettings.Settings["Data1"].Value;
+            var data1 = dllConfig.AppSettings.Settings["Data1"];
+            return data1 == null ? null : data1.Value;
         }
 
         /// <summary>
