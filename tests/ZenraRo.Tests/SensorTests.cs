@@ -7,13 +7,16 @@ using Xunit;
 namespace ZenraRo.Tests
 {
     /// <summary>
-    /// Asks the sites that .ci/run starts, as the ZenraRo server would: site/ on 8080, tests/site/ on 8090.
+    /// Asks the sites that .ci/run starts, as the ZenraRo server would: site/ on 8080, tests/site/ on 8090,
+    /// and on 8100 a copy of tests/site/ whose ZenraRo.dll.config lacks Data1.
     /// </summary>
     public class SensorTests
     {
         private const string ExampleSite = "http://127.0.0.1:8080";
 
         private const string TestsSite = "http://127.0.0.1:8090";
+
+        private const string SiteWithoutData1 = "http://127.0.0.1:8100";
 
         private const string Password = "example-password";
 
@@ -52,16 +55,28 @@ namespace ZenraRo.Tests
             Assert.EndsWith("\naspectalerts: 4\n  ASPNET_Cookies=false\n  ASPNET_FormsAuthUsingSSL=false\n  ASPNET_SlidingExpiration=true\n  ASPNET_ViewStateUserKey=failure", answer);
         }
 
-        [Fact]
-        public void AWrongPasswordGetsThePageAndNoAnswer()
+        [Theory]
+        [InlineData(TestsSite, "wrong-password")]
+        [InlineData(SiteWithoutData1, Password)]
+        public void AWrongPasswordOrNoData1GetsThePageAndNoAnswer(string site, string password)
         {
-            using (var response = Get(TestsSite + "/Default.aspx", "wrong-password", "filelist"))
+            using (var response = Get(site + "/Default.aspx", password, "filelist"))
             using (var reader = new StreamReader(response.GetResponseStream()))
             {
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
                 Assert.Contains("The tests' site.", reader.ReadToEnd());
                 Assert.Null(response.Headers["ZenraRo-Data"]);
             }
+        }
+
+        [Fact]
+        public void EachInsecureSettingButATraceLimitedToLocalRequestsGivesItsAlertInOrder()
+        {
+            Assert.Equal(
+                "aspectalerts: 11\n  ASPNET_CustomErrors=off\n  ASPNET_Debugging=true\n  ASPNET_Cookies=false\n  ASPNET_CookielessAuthentication=useuri\n"
+                + "  ASPNET_FormsAuthUsingSSL=false\n  ASPNET_SlidingExpiration=true\n  ASPNET_NonUniqueAuthenticationCookie=.ASPXAUTH\n"
+                + "  ASPNET_HardcodedCredentials=admin guest \n  ASPNET_ViewStateUserKey=failure\n  ASPNET_ViewStateMac=failure\n  ASPNET_ValidateRequest=failure",
+                Ask(TestsSite + "/Default.aspx", "aspectalerts"));
         }
 
         [Fact]
