@@ -53,7 +53,7 @@ namespace CommonUtilities
         /// </summary>
         public string GetRuntimeVersion(string sitePath, string appPoolName)
         {
-            return RunAppCmd(sitePath, "list apppool \"" + appPoolName + "\" /text:managedRuntimeVersion").Trim();
+            return GetAppPoolAttribute(sitePath, appPoolName, "managedRuntimeVersion");
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace CommonUtilities
         /// </summary>
         public bool IsAppPoolIntegrated(string sitePath, string appPoolName)
         {
-            string mode = RunAppCmd(sitePath, "list apppool \"" + appPoolName + "\" /text:managedPipelineMode").Trim();
+            string mode = GetAppPoolAttribute(sitePath, appPoolName, "managedPipelineMode");
             return mode.Equals("Integrated", StringComparison.OrdinalIgnoreCase);
         }
 
@@ -72,6 +72,14 @@ namespace CommonUtilities
         {
             string path = @"%windir%\system32\inetsrv\appcmd.exe";
             return expand ? Environment.ExpandEnvironmentVariables(path) : path;
+        }
+
+        /// <summary>
+        /// Returns the named pool's attribute as AppCmd lists it, trimmed
+        /// </summary>
+        private string GetAppPoolAttribute(string sitePath, string appPoolName, string attribute)
+        {
+            return RunAppCmd(sitePath, "list apppool \"" + appPoolName + "\" /text:" + attribute).Trim();
         }
 
         /// <summary>

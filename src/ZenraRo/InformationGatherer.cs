@@ -89,9 +89,10 @@ namespace ZenraRo
                 return 0;
             }
 
+            string scriptPath = GetScriptPath();
             foreach (StackFrame frame in new StackTrace(error.GetBaseException(), true).GetFrames() ?? new StackFrame[0])
             {
-                if (string.Equals(frame.GetFileName(), GetScriptPath(), StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(frame.GetFileName(), scriptPath, StringComparison.OrdinalIgnoreCase))
                 {
                     return frame.GetFileLineNumber();
                 }
