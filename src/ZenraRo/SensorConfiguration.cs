@@ -44,17 +44,17 @@ namespace ZenraRo
             var logName = "UnidentifiedSite";
             // Trimming backslashes first keeps a trailing separator from producing an empty last
             // segment, e.g. "C:\\inetpub\\My Site\\" gives three segments.
-            string[] segemnts = HttpRuntime.AppDomainAppPath.Trim(new Char[] { '\\' }).Split(new Char[] { '\\' });
+            string[] segments = HttpRuntime.AppDomainAppPath.Trim(new Char[] { '\\' }).Split(new Char[] { '\\' });
 
             // Three or more segments use the last two, so "C:\\inetpub\\My Site" becomes
             // "inetpub_My_Site". Exactly two segments keep "UnidentifiedSite".
-            if (segemnts != null && segemnts.Length > 2)
+            if (segments != null && segments.Length > 2)
             {
-                logName = segemnts[segemnts.Length - 2] + "_" + segemnts[segemnts.Length - 1];
+                logName = segments[segments.Length - 2] + "_" + segments[segments.Length - 1];
             }
-            else if (segemnts != null && 1 == segemnts.Length)
+            else if (segments != null && 1 == segments.Length)
             {
-                logName = segemnts[0];
+                logName = segments[0];
             }
 
             // Spaces are replaced so the result can be used as a single log name token.
