@@ -219,7 +219,7 @@ namespace ZenraRo
             {
                 // The upper-case comparison makes any casing of the default cookie name raise the
                 // alert.
-                if (authentication.Forms.Name.ToString().ToUpper() == ".ASPXAUTH")
+                if (authentication.Forms.Name.ToUpper() == ".ASPXAUTH")
                 {
                     alert = "ASPNET_NonUniqueAuthenticationCookie=.ASPXAUTH";
                 }
