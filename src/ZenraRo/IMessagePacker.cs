@@ -20,7 +20,7 @@ namespace ZenraRo
         void AddFileNameAndLineNumber(string fileName, int lineNumber);
 
         /// <summary>
-        /// Returns the encoded message; the name suggests the pending data is cleared by this call.
+        /// Returns the encoded message and clears the pending data.
         /// </summary>
         string PopEncodedData();
     }
